@@ -55,11 +55,11 @@ namespace DictionaryParser
 		{
 			count = 0;
 			
-			StreamReader sr = new StreamReader(fileName, Encoding.Default);
-			StreamWriter wordsStreamWriter = new StreamWriter(Path.GetDirectoryName(fileName) + '\\' + wordsFileName, false, Encoding.Default);
-			StreamWriter descriptionsStreamWriter = new StreamWriter(Path.GetDirectoryName(fileName) + '\\' + descriptionsFileName, false, Encoding.Default);
-			FileStream wordsOffsetsFileStream = new FileStream(Path.GetDirectoryName(fileName) + '\\' + wordsOffsetsFileName, FileMode.Create);
-			FileStream descriptionsOffsetsFileStream = new FileStream(Path.GetDirectoryName(fileName) + '\\' + descriptionsOffsetsFileName, FileMode.Create);
+			using StreamReader sr = new StreamReader(fileName, Encoding.Default);
+			using StreamWriter wordsStreamWriter = new StreamWriter(Path.GetDirectoryName(fileName) + '\\' + wordsFileName, false, Encoding.Default);
+			using StreamWriter descriptionsStreamWriter = new StreamWriter(Path.GetDirectoryName(fileName) + '\\' + descriptionsFileName, false, Encoding.Default);
+			using FileStream wordsOffsetsFileStream = new FileStream(Path.GetDirectoryName(fileName) + '\\' + wordsOffsetsFileName, FileMode.Create);
+			using FileStream descriptionsOffsetsFileStream = new FileStream(Path.GetDirectoryName(fileName) + '\\' + descriptionsOffsetsFileName, FileMode.Create);
 			
 			// With no entries, the minimums stay Int32.MaxValue, the indexes stay -1 and the words
 			// stay empty.

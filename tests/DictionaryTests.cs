@@ -13,17 +13,25 @@ namespace DictionaryParser.Tests
 		private static readonly Encoding windows1251 = Encoding.GetEncoding(1251);
 
 		/// <summary>
-		/// Writes the lines, each ending in '\n', as windows-1251 into a new folder and parses them.
-		/// Returns the folder.
+		/// Writes the lines, each ending in '\n', as windows-1251 into a new folder. Returns the file name.
 		/// </summary>
-		private static string parse(Dictionary dictionary, string[] lines)
+		private static string write(string[] lines)
 		{
 			string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
 			Directory.CreateDirectory(folder);
 			string fileName = Path.Combine(folder, "dictionary.txt");
 			File.WriteAllBytes(fileName, windows1251.GetBytes(string.Join("\n", lines) + "\n"));
+			return fileName;
+		}
+
+		/// <summary>
+		/// Writes the lines into a new folder and parses them. Returns the folder.
+		/// </summary>
+		private static string parse(Dictionary dictionary, string[] lines)
+		{
+			string fileName = write(lines);
 			dictionary.parse(fileName);
-			return folder;
+			return Path.GetDirectoryName(fileName);
 		}
 
 		/// <summary>
@@ -81,6 +89,19 @@ namespace DictionaryParser.Tests
 			d1.CopyTo(joined, 16384);
 			d2.CopyTo(joined, 32768);
 			Assert.Equal(descriptions, joined);
+		}
+
+		[Fact]
+		public void parseOfLineWithoutSeparatorThrowsAndClosesFiles()
+		{
+			string fileName = write(new string[] { "cat|small animal", "dog" });
+			Assert.Throws<ArgumentOutOfRangeException>(() => new Dictionary().parse(fileName));
+
+			string words = Path.Combine(Path.GetDirectoryName(fileName), "Words.txt");
+			using (FileStream stream = new FileStream(words, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+			{
+				Assert.Equal(4, stream.Length);
+			}
 		}
 
 		[Fact]
